@@ -2,8 +2,6 @@ using System;
 using WUApiLib;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using AppConfig;
-using LogTxt;
 
 namespace Classes {
 	/// <summary>
@@ -176,7 +174,7 @@ namespace Classes {
 					WUAListe.ShowDialog();                                                          //	Si elle en trouve, affiche la fenêtre de liste.
 				}
 			} catch (Exception ex) {
-				LogTxt.LogTxt.write(ex.Message);
+				LogTxt.write(ex.Message);
 				MessageBox.Show("La version actuelle de Windows Update n'est pas installée ni correctement enregistrée, veuillez utiliser Windows Update en passant directement par votre Windows.");
 			}
 			return MajAFaire;
@@ -235,9 +233,9 @@ namespace Classes {
 				for (int i = 0; i < updatesToInstall.Count; i++) {
 					MajAFaire--;
 					if (installationRes.GetUpdateResult(i).HResult == 0) {
-						LogTxt.LogTxt.write("Installed : " + updatesToInstall[i].Title);
+						LogTxt.write("Installed : " + updatesToInstall[i].Title);
 					} else {
-						LogTxt.LogTxt.write("Failed : " + updatesToInstall[i].Title);
+						LogTxt.write("Failed : " + updatesToInstall[i].Title);
 						MajAFaire++;
 					}
 				}

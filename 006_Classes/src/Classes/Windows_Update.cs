@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using WUApiLib;
-using AppConfig;
-using LogTxt;
 
 namespace Classes {
 	/// <summary>
@@ -36,7 +34,7 @@ namespace Classes {
 
 		#region Evenenments
 		private void Event_Windows_Update_VisibleChanged(object sender, EventArgs e) {
-			if (this.Visible && AppConfig.AppConfig.Read("WUAinstall") == "Yes") {
+			if (this.Visible && AppConfig.Read("WUAinstall") == "Yes") {
 				Timer_AutoClose.Start();
 			}
 		}
@@ -92,7 +90,7 @@ namespace Classes {
 				MainForm.set_UpdateToDo(UpdateToDo);
 				// With WUAinstall set to "Yes" the install starts from inside FormClosing, so the
 				// form stays open until installation returns.
-				if (AppConfig.AppConfig.Read("WUAinstall") == "Yes") {
+				if (AppConfig.Read("WUAinstall") == "Yes") {
 					MainForm.m_Install_Updates();
 				}
 				// Resets the countdown and button text so that the next showing of this form
