@@ -39,8 +39,8 @@ namespace Classes {
 		#endregion
 
 		/// <summary>
-		/// Integer division happens before the decimal conversion, so the fraction is lost: 750000
-		/// bytes gives 0, shown as "0Ko", and 2500000 gives 2, shown as "2Mo".
+		/// MaxDownloadSize is a decimal, so the fraction is kept: 750000 bytes gives "750Ko" and
+		/// 2500000 gives "2.5Mo", in the current culture's notation.
 		/// </summary>
 		private string m_FormatterDLSize() {
 			decimal o = update.MaxDownloadSize / 1000000;
