@@ -35,12 +35,16 @@ public class ClassesTests
     }
 
     [Fact]
-    public void Outils_SearchScanProcessAndScreenSize()
+    public void Outils_SearchPathCheckScanProcessAndScreenSize()
     {
         string folder = Helpers.NewFolder() + Path.DirectorySeparatorChar;
         File.WriteAllText(folder + "SUMo.exe", "");
         Assert.True(Outils.m_Search(folder, "SUMo.exe"));
         Assert.False(Outils.m_Search(folder, "CCleaner.exe"));
+        Directory.CreateDirectory(folder + "Program Files/Outils");
+        File.Copy(Path.Combine(Helpers.Root, "stubs/Tools/bin/SUMo.exe"), folder + "Program Files/Outils/SUMo.exe");
+        Assert.Equal("ok", Outils.m_GetCheminComplet(folder, @"Outils\", "SUMo.exe"));
+        Assert.Equal("NotFound", Outils.m_GetCheminComplet(folder, @"Outils\", "CCleaner.exe"));
 
         using (Process sleep = Process.Start("sleep", "30"))
         {

@@ -179,9 +179,8 @@ namespace Interface
             {
                 throw;
             }
-            // Returns "ok" whether or not the file exists; only an exception from the checks or
-            // version read changes the outcome.
-            return "ok";
+            // "NotFound" when the folder or the executable is missing under Program Files.
+            return "NotFound";
         }
     }
 }
