@@ -31,7 +31,7 @@ public class WindowsUpdateTests
         Assert.Equal("True Sécurité (KB100);True Pilote (KB200);False Facultative;2", result);
         string log = Helpers.Log(folder);
         Assert.Contains("Installed : Sécurité (KB100)", log);
-        Assert.Contains("Failed : Pilote (KB200)", log);
+        Assert.DoesNotContain("Pilote", log);
         Assert.DoesNotContain("Facultative", log);
     }
 

@@ -113,8 +113,8 @@ namespace Classes {
 					switch (osVersion.Minor) {
 						case 0: os = "95"; break;
 						case 10:
-							System.Int32 subVersion = osVersion.Revision;
-							if (subVersion.ToString() == "2222A") {	//Test de la version Windows 98 Seconde Edition (a la version 4.10.2222A)
+							System.Int32 subVersion = osVersion.Build;
+							if (subVersion == 2222) {	//Test de la version Windows 98 Seconde Edition (a la version 4.10.2222A)
 								os = "98SE";
 							} else os = "98";
 							break;
@@ -214,14 +214,20 @@ namespace Classes {
 								FormEula.set_TBox_Eula_Text(update.EulaText);
 								FormEula.set_TBox_Title_Text(update.Title);
 								FormEula.ShowDialog();
+								FormEula.Dispose();
 								if (EulaAccepted) {
 									update.AcceptEula();
-								}
+								} else continue;
 							}
-							// Added whether or not the licence was accepted.
+							// Added only when no licence dialog was needed or the licence was accepted.
 							updatesToInstall.Add(update);
 						}
 					}
+				}
+
+				// Every licence refused: nothing is passed to the installer.
+				if (updatesToInstall.Count == 0) {
+					return MajAFaire;
 				}
 
 				Windows_Update f = new Windows_Update(this);
