@@ -49,7 +49,7 @@ public class MainTests
     }
 
     [Fact]
-    public void Main_WindowsUpdateThenInstaller_ShowsFoundThenLeftCount()
+    public void Main_WindowsUpdateTwiceThenInstaller_ShowsFoundThenLeftCount()
     {
         string folder = Helpers.NewFolder();
         Helpers.Updates(folder, "Sécurité (KB100)|750000|1|d|http://support.example/1|", "Facultative|1200|0|d|http://support.example/2|");
@@ -57,9 +57,12 @@ public class MainTests
         {
             main.Show();
             Label count = Helpers.Find<Label>(main, "Label_MajAFaire");
-            Helpers.Answer(list => list.Close());
-            Helpers.Click(main, "But_WindowsUpdate");
-            Assert.EndsWith(" 2", count.Text);
+            for (int search = 0; search < 2; search++)
+            {
+                Helpers.Answer(list => list.Close());
+                Helpers.Click(main, "But_WindowsUpdate");
+                Assert.EndsWith(" 2", count.Text);
+            }
             Helpers.Click(main, "But_Installer");
             Assert.EndsWith(" 1", count.Text);
         }

@@ -50,6 +50,7 @@ namespace Classes {
 						if (update.Title == DGV_ListeUpdates.Rows[e.RowIndex].Cells[2].Value.ToString()) {
 							Windows_Update_Info f = new Windows_Update_Info(update, this); //	  ┊ Dès qu'on la trouve on envoi l'update au constructeur de la nouvelle fenêtre, ainsi que la fenêtre courante pour pouvoir gérer la fermeture pertinente
 							f.ShowDialog();                                      // │ de cette dernière et ne pas provoquer des erreurs par ":P"
+							f.Dispose();
 						}				 										 //	  ┊ La nouvelle fenêtre est envoyée en dialog du fait de l'arrivé en 3ème ligne du bouton de sélection de toutes les mise à jours, ce qui  ne serait pas pertinent
 					}													      //	  ┊ étant donné la petite taille de la nouvelle fenêtre et son caractère d'information qu'il ne faut pas éluder.
 				}
@@ -77,6 +78,7 @@ namespace Classes {
 			try {
 				DGV_ListeUpdates.EndEdit();
 				int i = 0;
+				UpdateToDo.Clear();
 				// Assumes rows are still in the same order as u_Result.Updates, as filled by
 				// m_DGV_ListeUpdates_AjouterUpdates; a row whose title does not match is skipped,
 				// not searched for.
