@@ -8,7 +8,7 @@ namespace Classes {
 	/// </summary>
 	public class Accept_EULA : Form {
 		#region Declaration
-		private Windows MainForm;
+		private Windows LeWindows;
 		private TextBox TBox_Title;
 		private TextBox TBox_Eula;
 		private Button But_Accepter;
@@ -16,8 +16,8 @@ namespace Classes {
 		#endregion
 
 		#region Constructeur
-		public Accept_EULA(Windows MainForm) {
-			this.MainForm = MainForm;
+		public Accept_EULA(Windows LeWindows) {
+			this.LeWindows = LeWindows;
 			InitializeComponent();
 		}
 		#endregion
@@ -34,7 +34,7 @@ namespace Classes {
 
 		#region Evenenments
 		private void Event_But_Accepter_Click(object sender, EventArgs e) {
-			MainForm.set_EulaAccepted(true);
+			LeWindows.set_EulaAccepted(true);
 			Close();
 		}
 

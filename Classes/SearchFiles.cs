@@ -32,7 +32,7 @@ namespace Classes
         /// <summary>
         /// Get all drive in the system
         /// </summary>
-        public void get_Disques()
+        public void m_ScanDisques()
         {
             //Récupérer tous les disques de l'ordinateur.
             string[] MesDisques = Environment.GetLogicalDrives();
@@ -41,19 +41,19 @@ namespace Classes
             foreach (string D in MesDisques)
             {
                 Console.WriteLine("[---" + D + "---]");
-                get_Fichiers(D);
+                m_ScanDossier(D);
             }
         }
         /// <summary>
         /// Scan the given drives
         /// </summary>
-        public void get_Disques(List<string> DiskToScans)
+        public void m_ScanDisques(List<string> DiskToScans)
         {
             //Parcourir la liste des disques
             foreach (string D in DiskToScans)
             {
                 Console.WriteLine("[---" + D + "---]");
-                get_Fichiers(D);
+                m_ScanDossier(D);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Classes
         /// </summary>
         /// <param name="t_LeChemin">Chemin à scanner</param>
         /// <param name="t_LesLogiciels">Non utilisé, la recherche se fait sur SoftSupporte</param>
-        public void get_LesFichiers(string t_LeChemin, string[] t_LesLogiciels)
+        public void m_ScanFichiers(string t_LeChemin, string[] t_LesLogiciels)
         {
             //Variables qui vont permettre de stockées temporairement les informations sur les logiciels recherchés
             //Le plus important étant le chemin d'accès et le nom du programme
@@ -122,7 +122,7 @@ namespace Classes
         /// Effectue une recherche algorithmique pour descendre chaque niveau de dossier
         /// </summary>
         /// <param name="t_LeChemin">Chemin à scanner</param>
-        public void get_Fichiers(string t_LeChemin)
+        public void m_ScanDossier(string t_LeChemin)
         {
             // Any exception, such as access denied on a protected folder, silently abandons the
             // rest of this path.
@@ -130,7 +130,7 @@ namespace Classes
             { //On vérifie s'il y a des dossiers dans le dossier courant
                 // Subfolders are searched before the files of the current folder.
                 string[] rep = Directory.GetDirectories(t_LeChemin);// Récupérer la liste des répertoires d'un chemin donné
-                string[] fch;
+                string[] sousRep;
 
                 foreach (string r in rep)
                 {
@@ -139,18 +139,18 @@ namespace Classes
                     try
                     {
                         // Each subfolder's files are searched here and again when its own children
-                        // recurse into get_Fichiers. This is why results can contain duplicates.
-                        this.get_LesFichiers(r, SoftSupporte);
+                        // recurse into m_ScanDossier. This is why results can contain duplicates.
+                        this.m_ScanFichiers(r, SoftSupporte);
 
                         //Récupérer la liste des répertoires d'un chemin donné
-                        fch = Directory.GetDirectories(r);
+                        sousRep = Directory.GetDirectories(r);
 
                         //Appeler récursivement la méthode jusqu'à ce qu'on est tous les fichiers
-                        foreach (string f in fch)
+                        foreach (string f in sousRep)
                         {
                             // Recursion depth follows folder depth. Junctions that loop back can
                             // make it deep.
-                            get_Fichiers(f);
+                            m_ScanDossier(f);
                         }
 
                     }
@@ -160,7 +160,7 @@ namespace Classes
                 }
 
                 //On recherche les logicièls dans les dossiers parcourus
-                this.get_LesFichiers(t_LeChemin, SoftSupporte);
+                this.m_ScanFichiers(t_LeChemin, SoftSupporte);
             }
             catch (Exception)
             { }

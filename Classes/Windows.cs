@@ -47,7 +47,7 @@ namespace Classes {
 			this.UpdateToDo = t_UpdateToDo;
 		}
 
-        public void set_u_result(ISearchResult t_uResult) {
+        public void set_u_Result(ISearchResult t_uResult) {
 			u_Result = t_uResult;
 		}
 

@@ -10,7 +10,7 @@ namespace Classes {
 	/// </summary>
 	public class Windows_Update : Form {
 		#region Declaration
-		private Windows MainForm;                                                   // Pour savoir sur quelle instance de Windows appliquer les updates.
+		private Windows LeWindows;                                                  // Pour savoir sur quelle instance de Windows appliquer les updates.
 		private List<string> UpdateToDo = new List<string>();
 		private Accept_EULA p_Accept_EULA;
 		public ISearchResult u_Result; 												// Contient les updates trouvées par la recherche, et ce que l'utilisateur à choisit à l'installation.
@@ -26,8 +26,8 @@ namespace Classes {
 		#endregion
 
 		#region Constructeur
-		public Windows_Update(Windows MainForm) {
-			this.MainForm = MainForm;
+		public Windows_Update(Windows LeWindows) {
+			this.LeWindows = LeWindows;
 			InitializeComponent();
 		}
 		#endregion
@@ -88,12 +88,12 @@ namespace Classes {
 					}
 					i++;
 				}
-				MainForm.set_u_result(u_Result);
-				MainForm.set_UpdateToDo(UpdateToDo);
+				LeWindows.set_u_Result(u_Result);
+				LeWindows.set_UpdateToDo(UpdateToDo);
 				// With WUAinstall set to "Yes" the install starts from inside FormClosing, so the
 				// form stays open until installation returns.
 				if (AppConfig.Read("WUAinstall") == "Yes") {
-					MainForm.m_Install_Updates();
+					LeWindows.m_Install_Updates();
 				}
 				// Resets the countdown and button text so that the next showing of this form
 				// starts again from 10 seconds.

@@ -43,9 +43,9 @@ namespace Classes {
 		/// 2500000 gives "2.5Mo", in the current culture's notation.
 		/// </summary>
 		private string m_FormatterDLSize() {
-			decimal o = update.MaxDownloadSize / 1000000;
-			if (o < 1) return Math.Round(o * 1000, 0) + "Ko";
-			else return Math.Round(o, 2) + "Mo";
+			decimal tailleMo = update.MaxDownloadSize / 1000000;
+			if (tailleMo < 1) return Math.Round(tailleMo * 1000, 0) + "Ko";
+			else return Math.Round(tailleMo, 2) + "Mo";
 		}
 
 		/// <summary>

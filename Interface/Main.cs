@@ -65,13 +65,13 @@ namespace Interface
         {
             SearchFiles Recherche = new SearchFiles();
             if (CLB_Disques.CheckedItems.Count == 0)
-                Recherche.get_Disques();
+                Recherche.m_ScanDisques();
             else
             {
                 List<string> Disques = new List<string>();
                 foreach (object Disque in CLB_Disques.CheckedItems)
                     Disques.Add(Disque.ToString());
-                Recherche.get_Disques(Disques);
+                Recherche.m_ScanDisques(Disques);
             }
             LesLogiciels = Recherche.get_LesLogiciels();
             Label_Analyses.Text = Recherche.get_ExeAnalyses() + " analyses";

@@ -6,8 +6,8 @@ namespace Update_PCAuto
 {
     public class Main
     {
-        private static string url = "http://updates.example/SoftLog/version.txt";
-        private static string url2 = "http://updates.example/SoftLog/InfosWtre.php";
+        private static string urlVersion = "http://updates.example/SoftLog/version.txt";
+        private static string urlInformations = "http://updates.example/SoftLog/InfosWtre.php";
 
         /// <summary>
         /// Returns the whole body of version.txt, untrimmed, or null if anything fails, so callers
@@ -20,7 +20,7 @@ namespace Update_PCAuto
             string strData = null;
             try
             {
-                HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(url);
+                HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(urlVersion);
                 objResponse = (HttpWebResponse)objRequest.GetResponse();
                 // The body is always decoded as ISO-8859-1, whatever charset the server declares.
                 strmResponse = new StreamReader(objResponse.GetResponseStream(), Encoding.GetEncoding("iso-8859-1"));
@@ -47,7 +47,7 @@ namespace Update_PCAuto
             HttpWebResponse objResponse = null;
             StreamReader strmResponse = null;
             // The four values are appended to the query string exactly as passed.
-            string requestUrl = url2 + "?PCAMVersion=" + PCamVersion + "&OS=" + OS + "&Architecture=" + Architecture + "&PCName=" + PCName;
+            string requestUrl = urlInformations + "?PCAMVersion=" + PCamVersion + "&OS=" + OS + "&Architecture=" + Architecture + "&PCName=" + PCName;
 
             try
             {

@@ -58,7 +58,7 @@ public class StubsTests
         object found = Helpers.Start(config, () =>
         {
             SearchFiles search = new SearchFiles();
-            search.get_Fichiers(Directory.GetCurrentDirectory());
+            search.m_ScanDossier(Directory.GetCurrentDirectory());
             Helpers.Result(String.Join(";", search.get_LesLogiciels().Select(l => l.get_Nom() + " " + l.get_Version()).OrderBy(n => n)) + ";" + (search.get_ExeAnalyses() > 0));
         });
 
