@@ -113,8 +113,7 @@ namespace Classes {
 					switch (osVersion.Minor) {
 						case 0: os = "95"; break;
 						case 10:
-							System.Int32 subVersion = osVersion.Build;
-							if (subVersion == 2222) {	//Test de la version Windows 98 Seconde Edition (a la version 4.10.2222A)
+							if (osVersion.Build == 2222) {	//Test de la version Windows 98 Seconde Edition (a la version 4.10.2222A)
 								os = "98SE";
 							} else os = "98";
 							break;
@@ -230,7 +229,6 @@ namespace Classes {
 					return MajAFaire;
 				}
 
-				Windows_Update f = new Windows_Update(this);
 				IUpdateInstaller installer = u_Session.CreateUpdateInstaller();
 				installer.Updates = updatesToInstall;
 				IInstallationResult installationRes = installer.Install();

@@ -78,8 +78,7 @@ namespace Interface
             // running when only CCleaner64 is.
             if (LeProcess == "CCleaner.exe" || LeProcess == "CCleaner64.exe")// cas particulier pour CCleaner, il démarre en 64 bits si cela est possible directement.
             {
-                string b = "CCleaner64.exe";
-                Process[] CCprocesses = Process.GetProcessesByName(b.Remove(b.Length - 4));
+                Process[] CCprocesses = Process.GetProcessesByName("CCleaner64");
                 if (CCprocesses.Length > 0)
                     return true;
                 return false;
@@ -103,13 +102,12 @@ namespace Interface
 
         public static bool m_BonneTailleEcran()
         {
-            Rectangle screen = Screen.PrimaryScreen.Bounds;
-            Size scrS = screen.Size;
+            Size scrS = Screen.PrimaryScreen.Bounds.Size;
             // Requires the primary screen to be at least 800 by 600; other monitors are not
             // considered.
             if (scrS.Width >= 800)
             {
-                if (Screen.PrimaryScreen.Bounds.Size.Height >= 600)
+                if (scrS.Height >= 600)
                 {
                     return true;
                 }
@@ -167,15 +165,10 @@ namespace Interface
                 // Folder is joined directly before Executable, so it must end with a backslash.
                 if ((Directory.Exists(Disk + "Program Files" + @"\") == true) && (Directory.Exists(Disk + "Program Files" + @"\" + Folder) == true) && File.Exists(Disk + "Program Files" + @"\" + Folder + Executable))
                 {
-                    FileVersionInfo Version = FileVersionInfo.GetVersionInfo(Disk + "Program Files" + @"\" + Folder + Executable);
-                    string s = Version.ProductName;
-                    string LEproduit = Version.FileMajorPart + "." + Version.FileMinorPart + "." + Version.FilePrivatePart;
-                    string s2 = Version.CompanyName;
-
                     return "ok";
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 throw;
             }

@@ -45,7 +45,6 @@ namespace Update_PCAuto
         public void Set_Informations(string PCamVersion,string OS,  string Architecture, string PCName)
         {
             HttpWebResponse objResponse = null;
-            StreamReader strmResponse = null;
             // The four values are appended to the query string exactly as passed.
             string requestUrl = urlInformations + "?PCAMVersion=" + PCamVersion + "&OS=" + OS + "&Architecture=" + Architecture + "&PCName=" + PCName;
 
@@ -64,8 +63,6 @@ namespace Update_PCAuto
             {
                 if (objResponse != null)
                     objResponse.Close();
-                if (strmResponse != null)
-                    strmResponse.Close();
             }
         }
     }
